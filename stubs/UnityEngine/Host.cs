@@ -35,10 +35,11 @@ namespace UnityEngine
 
         internal static void LoadAtEndOfFrame(int index) { next = index; }
 
-        /// <summary>Destroys every object not kept and builds scene index; callbacks wait until the builder returns.</summary>
+        /// <summary>Destroys every object not kept and builds scene index; callbacks wait until the builder returns. An index with no builder loads nothing.</summary>
         public static void Load(int index)
         {
             next = -1;
+            if (!Scenes.ContainsKey(index)) { Debug.Log("Scene " + index + " is not in the build"); return; }
             foreach (GameObject g in roots.ToList()) if (!kept.Contains(g)) Destroy(g);
             behaviours.RemoveAll(b => b.destroyed);
             loaded = index;
