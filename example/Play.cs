@@ -40,7 +40,7 @@ public static class Play
 
     public static GameObject Named(string name) { return All().FirstOrDefault(g => g.name == name); }
 
-    /// <summary>Runs one typed command; a click, a typed text or the stick takes one frame.</summary>
+    /// <summary>Runs one typed command; a click, a typed text or the stick comes in one frame, after its Start calls, as the engine's input does.</summary>
     public static void Do(string line)
     {
         string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -50,16 +50,16 @@ public static class Play
         {
             case "wait": Wait(float.Parse(rest, CultureInfo.InvariantCulture)); return;
             case "screen": Console.Write(Screen()); return;
-            case "show": case "hide": Named(rest).SetActive(words[0] == "show"); break;
-            case "type": Named(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty; break;
+            case "show": case "hide": Host.Step(Frame, () => Named(rest).SetActive(words[0] == "show")); return;
+            case "type": Host.Step(Frame, () => Named(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty); return;
             case "axis":
                 var axis = new CrossPlatformInputManager.VirtualAxis(words[1]);
                 CrossPlatformInputManager.RegisterVirtualAxis(axis);
                 axis.Update(float.Parse(words[2], CultureInfo.InvariantCulture));
-                break;
-            default: Click(words[0], rest); break;
+                Host.Step(Frame);
+                return;
+            default: Host.Step(Frame, () => Click(words[0], rest)); return;
         }
-        Host.Step(Frame);
     }
 
     /// <summary>Calls the public method on the first active component of that type, unless its button is off or hidden.</summary>
@@ -87,7 +87,12 @@ public static class Play
         GameObject ui = GameObject.Find("UI");
         if (ui) Show(sb, ui, 0);
         foreach (GameObject g in All().Where(g => g.activeInHierarchy && g.tag != "Untagged" && g.transform.root.gameObject != ui))
-            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2:0.0} {3:0.0}", g.tag, g.name, g.transform.position.x, g.transform.position.z));
+        {
+            sb.Append(string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2:0.0} {3:0.0}", g.tag, g.name, g.transform.position.x, g.transform.position.z));
+            Renderer look = g.GetComponent<Renderer>();
+            if (look) sb.Append(" " + (look.material.mainTexture?.name ?? look.material.color.ToString()));
+            sb.AppendLine();
+        }
         GameObject settings = GameObject.Find("Settings");
         if (settings) sb.AppendLine("playing: " + string.Join(" ", Tree(settings).Select(c => c.GetComponent<AudioSource>()).Where(a => a && a.isPlaying).Select(a => a.name)));
         return sb.ToString();

@@ -17,6 +17,7 @@ public static partial class Scenes
     {
         Host.Scenes[0] = Logo;
         Host.Scenes[1] = Menu;
+        Host.Scenes[2] = MainRound;
         Host.Scenes[43] = Credits;
     }
 

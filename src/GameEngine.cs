@@ -472,10 +472,8 @@ public class GameEngine : MonoBehaviour {
         }
         if (PlayerPrefs.GetInt("Sounds", 1) == 1) {
             btn2Sound.Play();
-            // Music is stopped only when sounds are enabled, because this stop sits inside the
-            // sound check.
-            GameObject.Find("Settings").transform.FindChild("msc_game").GetComponent<AudioSource>().Stop();
         }
+        GameObject.Find("Settings").transform.FindChild("msc_game").GetComponent<AudioSource>().Stop();
         SceneManager.LoadScene(1);
         
     }

@@ -20,6 +20,29 @@ public abstract class GameTest
         Play.Wait(0.1f);
     }
 
+    /// <summary>From the menu into the main round, as a player with a name does.</summary>
+    protected static void StartRound(int seed = 1)
+    {
+        PlayerPrefs.SetString("Name", "Ann");
+        UnityEngine.Random.InitState(seed);
+        Launch();
+        Do("MainMenu.PlayGame", "wait 0.1");
+    }
+
+    protected static GameObject Head { get { return GameObject.FindGameObjectWithTag("Player"); } }
+    protected static GameEngine Engine { get { return GameObject.Find("_ENGINE_").GetComponent<GameEngine>(); } }
+
+    /// <summary>Holds the stick toward a point, frame by frame, until the condition holds or the time is up.</summary>
+    protected static void SteerTo(Func<Vector3> target, Func<bool> done, float seconds = 15)
+    {
+        for (int i = 0; i < seconds * 30 && !done(); i++)
+        {
+            Vector3 d = (target() - Head.transform.position).normalized;
+            Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "axis Horizontal {0}", d.x));
+            Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "axis Vertical {0}", d.z));
+        }
+    }
+
     protected static void Do(params string[] lines)
     {
         foreach (string line in lines) Play.Do(line);

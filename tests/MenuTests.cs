@@ -139,7 +139,7 @@ public class MenuTests : GameTest
         Assert.Contains("Record: Ваш рекорд: 12", Screen);
         Assert.Contains("Stars: 9/120", Screen);
         Do("MainMenu.PlayGame");
-        Assert.True(Shown("LoadingScreen"));
+        Assert.Equal(2, Application.loadedLevel);
         Assert.DoesNotContain("msc_menu", Screen);
         Play.Boot();
         Play.Wait(0.1f);

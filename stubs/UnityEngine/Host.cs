@@ -69,8 +69,8 @@ namespace UnityEngine
             foreach (Transform t in g.transform.children) Mark(t.gameObject, act);
         }
 
-        /// <summary>One frame: Start where due, Update, coroutines, LateUpdate, triggers, then a requested scene load.</summary>
-        public static void Step(float dt)
+        /// <summary>One frame: Start where due, the host's input, Update, coroutines, LateUpdate, triggers, then a requested scene load.</summary>
+        public static void Step(float dt, Action input = null)
         {
             Time.deltaTime = dt;
             Time.time += dt;
@@ -80,6 +80,7 @@ namespace UnityEngine
                     b.started = true;
                     if (Call(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
                 }
+            input?.Invoke();
             foreach (MonoBehaviour b in behaviours.ToList()) if (Live(b) && b.started) Call(b, "Update");
             foreach (Coroutine co in coroutines.ToList())
             {

@@ -26,6 +26,7 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;
+            if (copy.activeSelf) Host.Wake(copy);
             Host.Release();
             return (T)(original is GameObject ? (object)copy : map[original]);
         }
@@ -128,9 +129,12 @@ namespace UnityEngine
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
+        /// <summary>Adds a component; its serialized strings start empty, as in the engine.</summary>
         public T AddComponent<T>() where T : Component, new()
         {
             var c = new T();
+            foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.FieldType == typeof(string) && f.GetValue(c) == null && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)) f.SetValue(c, string.Empty);
             Attach(c);
             if (activeInHierarchy) Host.Wake(this);
             return c;
