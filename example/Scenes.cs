@@ -105,6 +105,7 @@ public static partial class Scenes
 
         menu.updatePanel = Go("UpdatePanel", ui, false);
         Label("Text", menu.updatePanel, "Доступна новая версия", "A new version is available");
+        Btn("Update", menu.updatePanel, "Обновить", "Update");
         menu.get15button = Btn("Get15", ui, "+15 монет", "+15 coins", "MainMenu.Get15Coins");
         menu.get15button.interactable = false;
         menu.get15window = Go("Get15Window", ui, false);

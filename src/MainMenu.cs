@@ -94,6 +94,7 @@ public class MainMenu : MonoBehaviour
 		GameObject.Find("Settings").GetComponent<Settings>()._bonusAdLoaded = false;
 		settings.GetComponent<Settings>().LoadBonusAd();
 		settings.GetComponent<Settings>().LoadStartBanner();
+		StartCoroutine(checkVersion());
     
 		// An empty saved name shows the name entry panel and leaves the welcome text as it is.
 		if(PlayerPrefs.GetString("Name") == string.Empty)
