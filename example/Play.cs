@@ -50,7 +50,7 @@ public static class Play
         {
             case "wait": Wait(float.Parse(rest, CultureInfo.InvariantCulture)); return;
             case "screen": Console.Write(Screen()); return;
-            case "show": case "hide": Host.Step(Frame, () => Named(rest).SetActive(words[0] == "show")); return;
+            case "show": case "hide": Host.Step(Frame, () => { if (!Refused(line.Trim())) Named(rest).SetActive(words[0] == "show"); }); return;
             case "type": Host.Step(Frame, () => Named(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty); return;
             case "axis":
                 var axis = new CrossPlatformInputManager.VirtualAxis(words[1]);
@@ -67,17 +67,24 @@ public static class Play
     {
         string[] parts = target.Split('.');
         if (parts.Length != 2) { Console.WriteLine("unknown command: " + target); return; }
-        if (Scenes.Wired.TryGetValue((target + " " + arg).Trim(), out Button button) && button && (!button.interactable || !button.gameObject.activeInHierarchy))
-        {
-            Console.WriteLine("button off: " + button.name);
-            return;
-        }
+        if (Refused((target + " " + arg).Trim())) return;
         MonoBehaviour c = All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).FirstOrDefault(b => b.GetType().Name == parts[0]);
         MethodInfo m = c?.GetType().GetMethod(parts[1]);
         if (m == null) { Console.WriteLine("nothing to click: " + target); return; }
         object[] args = m.GetParameters().Length == 0 ? new object[0] : new object[] { int.TryParse(arg, out int n) ? n : (object)arg };
         try { m.Invoke(c, args); }
         catch (TargetInvocationException e) { Console.WriteLine("Exception: " + e.InnerException.Message); }
+    }
+
+    /// <summary>A command whose button is off or hidden, or under a cover, takes no click.</summary>
+    static bool Refused(string command)
+    {
+        if (Scenes.Wired.TryGetValue(command, out Button button) && button && (!button.interactable || !button.gameObject.activeInHierarchy))
+            Console.WriteLine("button off: " + button.name);
+        else if (Scenes.Covers.TryGetValue(command, out GameObject cover) && cover && cover.activeInHierarchy)
+            Console.WriteLine("covered by " + cover.name);
+        else return false;
+        return true;
     }
 
     /// <summary>The scene, what the UI shows, the tagged objects elsewhere and the music playing.</summary>

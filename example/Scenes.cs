@@ -10,6 +10,8 @@ public static partial class Scenes
 {
     /// <summary>The buttons a typed click goes through, by command: an off or hidden button takes no click.</summary>
     public static readonly Dictionary<string, Button> Wired = new Dictionary<string, Button>();
+    /// <summary>Commands whose button lies under a cover while the cover is shown.</summary>
+    public static readonly Dictionary<string, GameObject> Covers = new Dictionary<string, GameObject>();
 
     static readonly string[] Sounds = { "snd_btn", "snd_btn2", "msc_menu", "msc_game", "snd_end", "snd_win", "snd_apple", "snd_girya", "snd_clock", "snd_btnTrue", "snd_btnFalse" };
 
@@ -92,7 +94,8 @@ public static partial class Scenes
         for (int i = 1; i <= 7; i++) Set(menu, "color" + i + "active", Go("Color" + i + "Mark", options, false));
         menu.customColor = Go("CustomColor", options);
         menu.customColor.AddComponent<Image>();
-        menu.editorLocked = Go("EditorLocked", options);
+        Btn("Editor", options, "Редактор", "Editor");
+        Covers["show ColorEditor"] = menu.editorLocked = Go("EditorLocked", options);
         menu.russian = Go("RussianMark", options, false);
         menu.english = Go("EnglishMark", options, false);
         menu.sounds = Go("SoundsMark", options, false);

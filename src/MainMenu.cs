@@ -95,6 +95,7 @@ public class MainMenu : MonoBehaviour
 		settings.GetComponent<Settings>().LoadBonusAd();
 		settings.GetComponent<Settings>().LoadStartBanner();
 		StartCoroutine(checkVersion());
+		loadAd15coins();
     
 		// An empty saved name shows the name entry panel and leaves the welcome text as it is.
 		if(PlayerPrefs.GetString("Name") == string.Empty)
@@ -191,7 +192,7 @@ public class MainMenu : MonoBehaviour
 		}
 
 		// Editor locked
-		if(PlayerPrefs.GetInt("Stars") == 120)
+		if(PlayerPrefs.GetInt("Stars") == 120 || PlayerPrefs.GetInt("Editor") == 1)
 		{
 			editorLocked.SetActive(false);
 		}
@@ -258,7 +259,18 @@ public class MainMenu : MonoBehaviour
 	
 	public void loadAd15coins()
 	{
-
+		if (coins15video == null)
+		{
+			coins15video = RewardBasedVideoAd.Instance;
+			coins15video.OnAdLoaded += HandleOnAdLoaded;
+			coins15video.OnAdFailedToLoad += HandleOnAdFailedToLoad;
+			coins15video.OnAdOpening += HandleOnAdOpening;
+			coins15video.OnAdStarted += HandleOnAdStarted;
+			coins15video.OnAdClosed += HandleOnAdClosed;
+			coins15video.OnAdRewarded += HandleOnAdRewarded;
+			coins15video.OnAdLeavingApplication += HandleOnAdLeavingApplication;
+		}
+		coins15video.LoadAd(new AdRequest.Builder().Build(), coins15);
 	}
 
 

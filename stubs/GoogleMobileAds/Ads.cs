@@ -12,7 +12,7 @@ namespace GoogleMobileAds.Common
     internal class AdEvents : MonoBehaviour
     {
         static AdEvents instance;
-        static readonly List<Action> queue = new List<Action>();
+        static readonly List<(int frame, Action action)> queue = new List<(int, Action)>();
 
         internal static void NextFrame(Action action)
         {
@@ -23,14 +23,14 @@ namespace GoogleMobileAds.Common
                 instance = go.AddComponent<AdEvents>();
                 DontDestroyOnLoad(go);
             }
-            queue.Add(action);
+            queue.Add((Time.frameCount, action));
         }
 
         void Update()
         {
-            var due = queue.ToList();
-            queue.Clear();
-            due.ForEach(a => a());
+            var due = queue.Where(q => q.frame < Time.frameCount).ToList();
+            queue.RemoveAll(due.Contains);
+            due.ForEach(q => q.action());
         }
 
         /// <summary>Handlers of destroyed objects are passed over.</summary>

@@ -74,6 +74,7 @@ namespace UnityEngine
         {
             Time.deltaTime = dt;
             Time.time += dt;
+            Time.frameCount++;
             foreach (MonoBehaviour b in behaviours.ToList())
                 if (Live(b) && !b.started)
                 {
