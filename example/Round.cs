@@ -16,6 +16,7 @@ public static partial class Scenes
     static Round Common(bool mainGame)
     {
         var r = new Round();
+        r.engineObject = Go("_ENGINE_");
         Go("Camera", null, true, "MainCamera").transform.position = new Vector3(0, 9, 0);
         GameObject floor = Go("Floor", null, true, "Floor");
         floor.transform.position = new Vector3(0, -0.5f, 0);
@@ -28,7 +29,6 @@ public static partial class Scenes
 
         r.ui = Go("UI");
         r.gameUI = Go("GameUI", r.ui);
-        r.engineObject = Go("_ENGINE_");
         GameEngine e = r.engine = r.engineObject.AddComponent<GameEngine>();
         e.mainGame = mainGame;
         e.floor = floor;
@@ -46,7 +46,20 @@ public static partial class Scenes
         r.segment = Host.Prefab(Sphere("Segment", "SnakeSphere", Vector3.zero, 0.3f));
         r.segment.AddComponent<Additional>().distance = 0.6f;
         r.segment.AddComponent<Renderer>();
-        r.apple = Host.Prefab(Item("Apple", "Apple"));
+        e.apple = r.apple = Host.Prefab(Item("Apple", "Apple"));
+        e.girya = Host.Prefab(Item("Weight", "Girya"));
+        string[] worlds = { "Summer", "Winter", "Desert" };
+        string[] fields = { "s", "w", "d" };
+        for (int w = 0; w < 3; w++)
+            for (int b = 1; b <= 3; b++)
+            {
+                GameObject brick = Host.Prefab(Box("Wall", Vector3.zero, new Vector3(1, 1, 1)));
+                brick.name = worlds[w] + "Brick" + b;
+                Set(e, fields[w] + "brick" + (b == 1 ? "" : b.ToString()), brick);
+            }
+        e.summerTex = new Texture { name = "summer floor" };
+        e.winterTex = new Texture { name = "winter floor" };
+        e.deserTex = new Texture { name = "desert floor" };
         r.end = EndScreen(r);
         return r;
     }
@@ -125,29 +138,19 @@ public static partial class Scenes
     static void MainRound()
     {
         Round r = Common(true);
-        GameEngine e = r.engine;
-        e.apple = r.apple;
-        e.maxApple = 5;
-        e.girya = Host.Prefab(Item("Weight", "Girya"));
-        string[] worlds = { "Summer", "Winter", "Desert" };
-        string[] fields = { "s", "w", "d" };
-        for (int w = 0; w < 3; w++)
-            for (int b = 1; b <= 3; b++)
-            {
-                GameObject brick = Host.Prefab(Box("Wall", Vector3.zero, new Vector3(1, 1, 1)));
-                brick.name = worlds[w] + "Brick" + b;
-                Set(e, fields[w] + "brick" + (b == 1 ? "" : b.ToString()), brick);
-            }
-        e.summerTex = new Texture { name = "summer floor" };
-        e.winterTex = new Texture { name = "winter floor" };
-        e.deserTex = new Texture { name = "desert floor" };
-        e.player = Head(r, new Vector3(0, 0, -8));
+        r.engine.player = Head(r, new Vector3(0, 0, -8));
         Sphere("Clock", "Clock", new Vector3(0, 0.5f, -4), 0.5f);
+        Sack(new Vector3(0, 0.5f, 0));
+    }
+
+    /// <summary>A sack lying on the field: its holder's GameElement says what it holds.</summary>
+    static void Sack(Vector3 position)
+    {
         GameObject sack = Go("SackHolder");
-        sack.transform.position = new Vector3(0, 0.5f, 0);
+        sack.transform.position = position;
         GameElement content = sack.AddComponent<GameElement>();
         content.sack = true;
         content.dontRemove = true;
-        Sphere("Sack", "Sack", new Vector3(0, 0.5f, 0), 0.5f).transform.parent = sack.transform;
+        Sphere("Sack", "Sack", position, 0.5f).transform.parent = sack.transform;
     }
 }

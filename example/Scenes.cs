@@ -21,6 +21,7 @@ public static partial class Scenes
         Host.Scenes[1] = Menu;
         Host.Scenes[2] = MainRound;
         Host.Scenes[43] = Credits;
+        RegisterLevels();
     }
 
     static GameObject Go(string name, GameObject parent = null, bool active = true, string tag = null)

@@ -11,6 +11,8 @@ public abstract class GameTest
     {
         PlayerPrefs.DeleteAll();
         Console.SetOut(Output);
+        foreach (string axis in new[] { "Horizontal", "Vertical" })
+            UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.RegisterVirtualAxis(new UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.VirtualAxis(axis));
     }
 
     /// <summary>Launches the program and waits for the menu.</summary>

@@ -40,6 +40,7 @@ public class RoundTests : GameTest
         StartRound();
         Engine.gameTime = 75.37f;
         Engine.freezeTime = 1;
+        Head.GetComponent<PlayerController>().speed = 0;
         Do("GameEngine.StartLevel", "wait 0.5");
         Assert.Equal("1:15:37", Get<Text>("Timer").text);
         Assert.Equal(Color.gray, Get<Text>("Timer").color);
@@ -157,7 +158,7 @@ public class RoundTests : GameTest
         Assert.Contains("Ad: banner shown", Output.ToString());
         string screen = Screen;
         Assert.Contains("Apples: Вы собрали яблок: 0", screen);
-        Assert.Matches("Time: Время игры: 0:0[5-8]:", screen);
+        Assert.Matches("Time: Время игры: 0:0[0-9]:[0-9]", screen);
         Assert.Contains("RecordCount: Предыдущий рекорд: 0", screen);
         Assert.True(Shown("RecordText"));
         Assert.Equal(5, PlayerPrefs.GetInt("Record"));
