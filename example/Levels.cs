@@ -26,6 +26,7 @@ public static partial class Scenes
         r.end.bronzeRecord = bronze;
         r.end.silverRecord = silver;
         r.end.goldRecord = gold;
+        foreach (GameObject board in new[] { r.end.loading, r.end.statistic, r.end.btnRefresh.gameObject }) board.SetActive(false);
         return r;
     }
 

@@ -101,7 +101,7 @@ public static class Play
             sb.AppendLine();
         }
         GameObject settings = GameObject.Find("Settings");
-        if (settings) sb.AppendLine("playing: " + string.Join(" ", Tree(settings).Select(c => c.GetComponent<AudioSource>()).Where(a => a && a.isPlaying).Select(a => a.name)));
+        if (settings) sb.AppendLine("playing: " + string.Join(" ", Tree(settings).Select(c => c.GetComponent<AudioSource>()).Where(a => a && a.isPlaying && a.name.StartsWith("msc")).Select(a => a.name)));
         return sb.ToString();
     }
 

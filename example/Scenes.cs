@@ -79,7 +79,7 @@ public static partial class Scenes
         menu.maxStars = 120;
         menu.background = Go("Background", ui);
         menu.background.AddComponent<Image>();
-        Label("Title", ui, "Весёлая змейка", "Funny snake");
+        Label("Title", ui, "Змейка", "Snake");
         menu.playerName = Label("Welcome", ui);
         menu.recordText = Label("Record", ui);
         menu.challengeRecordText = Label("Stars", ui);

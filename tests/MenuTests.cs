@@ -15,7 +15,7 @@ public class MenuTests : GameTest
         Assert.Equal("English", settings.language);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, settings.id);
         Assert.Contains("Text: Play", Screen);
-        Assert.Contains("Title: Funny snake", Screen);
+        Assert.Contains("Title: Snake", Screen);
         Do("Creators.SceneCreators", "Creators.GoToMenu", "wait 0.1");
         Assert.Same(settings, GameObject.Find("Settings").GetComponent<Settings>());
     }

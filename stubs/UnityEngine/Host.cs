@@ -73,7 +73,6 @@ namespace UnityEngine
         public static void Step(float dt, Action input = null)
         {
             Time.deltaTime = dt;
-            Time.time += dt;
             Time.frameCount++;
             foreach (MonoBehaviour b in behaviours.ToList())
                 if (Live(b) && !b.started)

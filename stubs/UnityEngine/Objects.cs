@@ -87,7 +87,6 @@ namespace UnityEngine
             return (Object[])array;
         }
 
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object
@@ -139,8 +138,6 @@ namespace UnityEngine
             if (activeInHierarchy) Host.Wake(this);
             return c;
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         /// <summary>The first active object of that name.</summary>
         public static GameObject Find(string name) { return Host.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
@@ -221,7 +218,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Transform : Component, IEnumerable
+    public sealed class Transform : Component
     {
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
@@ -269,6 +266,5 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z); }
         public void LookAt(Transform target) { Vector3 d = target.position - position; if (d.magnitude > 0) rotation = Quaternion.LookRotation(d); }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 }
