@@ -150,6 +150,8 @@ public class ChallengeTests : GameTest
         Assert.True(End.ChallengeWin && Shown("gameOver"));
         Do("wait 4");
         Assert.Equal("Left arrow", Get<Image>("Left").sprite.name);
+        Assert.Equal(5, Head.GetComponent<PlayerControllerRasing>().additional.Count);
+        Assert.DoesNotContain("Exception", Output.ToString());
     }
 
     [Fact]
