@@ -27,16 +27,7 @@ public static class Play
         for (int i = (int)Math.Round(seconds / Frame); i > 0 && !Host.quit; i--) Host.Step(Frame);
     }
 
-    /// <summary>Every object of the scene, active or not, depth first.</summary>
-    public static IEnumerable<GameObject> All()
-    {
-        return Host.Roots.SelectMany(Tree);
-    }
-
-    static IEnumerable<GameObject> Tree(GameObject g)
-    {
-        return new[] { g }.Concat(Enumerable.Range(0, g.transform.childCount).SelectMany(i => Tree(g.transform.GetChild(i).gameObject)));
-    }
+    public static IEnumerable<GameObject> All() { return Host.AllObjects(); }
 
     public static GameObject Named(string name) { return All().FirstOrDefault(g => g.name == name); }
 
@@ -101,7 +92,7 @@ public static class Play
             sb.AppendLine();
         }
         GameObject settings = GameObject.Find("Settings");
-        if (settings) sb.AppendLine("playing: " + string.Join(" ", Tree(settings).Select(c => c.GetComponent<AudioSource>()).Where(a => a && a.isPlaying && a.name.StartsWith("msc")).Select(a => a.name)));
+        if (settings) sb.AppendLine("playing: " + string.Join(" ", All().Where(g => g.transform.root.gameObject == settings).Select(g => g.GetComponent<AudioSource>()).Where(a => a && a.isPlaying && a.name.StartsWith("msc")).Select(a => a.name)));
         return sb.ToString();
     }
 

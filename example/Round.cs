@@ -8,7 +8,7 @@ public static partial class Scenes
     /// <summary>The parts of a round that the levels add to.</summary>
     sealed class Round
     {
-        public GameObject ui, gameUI, engineObject, segment, apple, freeze;
+        public GameObject ui, gameUI, engineObject, segment, freeze;
         public GameEngine engine;
         public GameOver end;
     }
@@ -46,7 +46,7 @@ public static partial class Scenes
         r.segment = Host.Prefab(Sphere("Segment", "SnakeSphere", Vector3.zero, 0.3f));
         r.segment.AddComponent<Additional>().distance = 0.6f;
         r.segment.AddComponent<Renderer>();
-        e.apple = r.apple = Host.Prefab(Item("Apple", "Apple"));
+        e.apple = Host.Prefab(Item("Apple", "Apple"));
         e.girya = Host.Prefab(Item("Weight", "Girya"));
         string[] worlds = { "Summer", "Winter", "Desert" };
         string[] fields = { "s", "w", "d" };

@@ -13,7 +13,6 @@ namespace UnityEngine
         /// <summary>The builder that creates a scene's objects, by build index.</summary>
         public static readonly Dictionary<int, Action> Scenes = new Dictionary<int, Action>();
         public static bool quit;
-        public static IEnumerable<GameObject> Roots { get { return roots.ToList(); } }
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
@@ -99,7 +98,8 @@ namespace UnityEngine
             return !b.destroyed && !b.gameObject.prefab && b.awoken && b._enabled && b.gameObject.activeInHierarchy;
         }
 
-        internal static IEnumerable<GameObject> AllObjects()
+        /// <summary>Every object of the running scene, active or not, depth first.</summary>
+        public static IEnumerable<GameObject> AllObjects()
         {
             var stack = new Stack<GameObject>(roots.AsEnumerable().Reverse());
             while (stack.Count > 0)
