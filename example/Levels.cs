@@ -83,7 +83,6 @@ public static partial class Scenes
         PlayerController snake = head.GetComponent<PlayerController>();
         snake.enabled = false;
         PlayerControllerRasing lanes = head.AddComponent<PlayerControllerRasing>();
-        snake.additional = lanes.additional;
         lanes.speed = snake.speed;
         lanes.appleCount = snake.appleCount;
         lanes.gameUI = r.gameUI;

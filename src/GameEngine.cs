@@ -327,10 +327,10 @@ public class GameEngine : MonoBehaviour {
             int minutes = ((int)gameTime) / 60;
             int secs = ((int)gameTime) % 60;
             // Scaling by 100 and taking the remainder gives the fraction of a second as
-            // hundredths; for gameTime 75.37 this is 37.0, so the text reads "1:15:37". The float
-            // value is rounded by the "00" format.
+            // hundredths; for gameTime 75.37 this is 37, so the text reads "1:15:37". Only whole
+            // hundredths are kept, so the field never reaches 100.
             float gTime = gameTime * 100;
-            float newGameTime = gTime % 100;
+            int newGameTime = (int)gTime % 100;
             gameTimeUI.text = string.Format("{0:0}:{1:00}:{2:00}", minutes, secs, newGameTime);
         }
     }

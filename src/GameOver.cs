@@ -121,7 +121,7 @@ public class GameOver : MonoBehaviour
             int min = ((int)t / 60);
             int sec = ((int)t % 60);
             float millis = t * 100;
-            float ms = millis % 100;
+            int ms = (int)millis % 100;
 
             if (GameObject.Find("Settings").GetComponent<Settings>().language == "Russian")
                 gameTimeText.text = "Время игры: " + string.Format("{0:0}:{1:00}:{2:00}", min, sec, ms);
@@ -161,7 +161,7 @@ public class GameOver : MonoBehaviour
             int min = ((int)t / 60);
             int sec = ((int)t % 60);
             float millis = t * 100;
-            float ms = millis % 100;
+            int ms = (int)millis % 100;
 
             if (GameObject.Find("Settings").GetComponent<Settings>().language == "Russian")
                 gameTimeText.text = "Ваше время: " + string.Format("{0:0}:{1:00}:{2:00}", min, sec, ms);

@@ -96,6 +96,7 @@ public class MainMenu : MonoBehaviour
 		settings.GetComponent<Settings>().LoadStartBanner();
 		StartCoroutine(checkVersion());
 		loadAd15coins();
+		coinsText.text = PlayerPrefs.GetInt("Coins").ToString();
     
 		// An empty saved name shows the name entry panel and leaves the welcome text as it is.
 		if(PlayerPrefs.GetString("Name") == string.Empty)
@@ -263,14 +264,15 @@ public class MainMenu : MonoBehaviour
 		{
 			coins15video = RewardBasedVideoAd.Instance;
 			coins15video.OnAdLoaded += HandleOnAdLoaded;
-			coins15video.OnAdFailedToLoad += HandleOnAdFailedToLoad;
-			coins15video.OnAdOpening += HandleOnAdOpening;
-			coins15video.OnAdStarted += HandleOnAdStarted;
-			coins15video.OnAdClosed += HandleOnAdClosed;
 			coins15video.OnAdRewarded += HandleOnAdRewarded;
-			coins15video.OnAdLeavingApplication += HandleOnAdLeavingApplication;
 		}
 		coins15video.LoadAd(new AdRequest.Builder().Build(), coins15);
+	}
+
+	private void OnDestroy()
+	{
+		RewardBasedVideoAd.Instance.OnAdLoaded -= HandleOnAdLoaded;
+		RewardBasedVideoAd.Instance.OnAdRewarded -= HandleOnAdRewarded;
 	}
 
 

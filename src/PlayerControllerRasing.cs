@@ -357,6 +357,7 @@ public class PlayerControllerRasing : MonoBehaviour {
 			pos.z -= 0.8f;
 
 			additional.Add ((GameObject)Instantiate (additionalPrefab, pos, Quaternion.identity));
+			additional [additional.Count - 1].GetComponent<Additional> ().lastSphere = additional [additional.Count - 2];
 			engine.GetComponent<GameEngine>().SpawnApple();
 
 

@@ -81,8 +81,9 @@ public class ChallengeTests : GameTest
         OpenLevel(1, 0);
         Assert.Equal(0, Finish(3, 61, 0));
         Assert.Equal(string.Empty, Award);
-        Assert.Equal(1, Finish(3, 50, 0));
+        Assert.Equal(1, Finish(3, 50.996f, 0));
         Assert.Equal(1, Medals);
+        Assert.Contains("Time: Ваше время: 0:50:99\n", Screen);
         Assert.Contains("бронзовую", Award);
         Assert.Equal(0, Finish(3, 50, 1));
         Assert.Equal(2, Finish(3, 30, 0));
@@ -150,7 +151,9 @@ public class ChallengeTests : GameTest
         Assert.True(End.ChallengeWin && Shown("gameOver"));
         Do("wait 4");
         Assert.Equal("Left arrow", Get<Image>("Left").sprite.name);
-        Assert.Equal(5, Head.GetComponent<PlayerControllerRasing>().additional.Count);
+        var segments = Head.GetComponent<PlayerControllerRasing>().additional;
+        Assert.Equal(5, segments.Count);
+        Assert.Equal(0.6f, Vector3.Distance(segments[4].transform.position, segments[3].transform.position), 2);
         Assert.DoesNotContain("Exception", Output.ToString());
     }
 

@@ -38,15 +38,15 @@ public class RoundTests : GameTest
     public void TimerShowsMinutesSecondsHundredthsAndHoldsWhileFrozen()
     {
         StartRound();
-        Engine.gameTime = 75.37f;
+        Engine.gameTime = 75.996f;
         Engine.freezeTime = 1;
         Head.GetComponent<PlayerController>().speed = 0;
         Do("GameEngine.StartLevel", "wait 0.5");
-        Assert.Equal("1:15:37", Get<Text>("Timer").text);
+        Assert.Equal("1:15:99", Get<Text>("Timer").text);
         Assert.Equal(Color.gray, Get<Text>("Timer").color);
         Do("wait 1");
         Assert.Equal(Color.white, Get<Text>("Timer").color);
-        Assert.InRange(Engine.gameTime, 75.6f, 76.1f);
+        Assert.InRange(Engine.gameTime, 76.2f, 76.7f);
     }
 
     [Fact]
@@ -158,7 +158,7 @@ public class RoundTests : GameTest
         Assert.Contains("Ad: banner shown", Output.ToString());
         string screen = Screen;
         Assert.Contains("Apples: Вы собрали яблок: 0", screen);
-        Assert.Matches("Time: Время игры: 0:0[0-9]:[0-9]", screen);
+        Assert.Matches("Time: Время игры: 0:0[0-9]:[0-9][0-9]\n", screen);
         Assert.Contains("RecordCount: Предыдущий рекорд: 0", screen);
         Assert.True(Shown("RecordText"));
         Assert.Equal(5, PlayerPrefs.GetInt("Record"));

@@ -5,10 +5,10 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-    /// <summary>Watches rewarded videos from the menu, each loaded anew.</summary>
+    /// <summary>Watches rewarded videos, each loaded anew by a menu reload (the credits and back).</summary>
     static void WatchVideos(int count)
     {
-        for (int i = 0; i < count; i++) Do("MainMenu.loadAd15coins", "wait 0.1", "MainMenu.Get15Coins", "wait 0.1");
+        for (int i = 0; i < count; i++) Do("Creators.SceneCreators", "Creators.GoToMenu", "wait 0.1", "MainMenu.Get15Coins", "wait 0.1");
     }
 
     static void LaunchNamed()
@@ -51,6 +51,7 @@ public class ShopTests : GameTest
         Assert.True(Get<Button>("Buy").interactable);
         Do("BuyCustomColor.BuyEditor", "wait 0.1");
         Assert.Equal(5, PlayerPrefs.GetInt("Coins"));
+        Assert.Contains("Coins: 5\n", Screen);
         Assert.Equal(1, Application.loadedLevel);
         Assert.False(Shown("EditorLocked"));
         Assert.False(Shown("BuyEditorPanel"));

@@ -33,13 +33,6 @@ namespace GoogleMobileAds.Common
             due.ForEach(q => q.action());
         }
 
-        /// <summary>Handlers of destroyed objects are passed over.</summary>
-        internal static void Raise<T>(EventHandler<T> handler, object sender, T args)
-        {
-            if (handler == null) return;
-            foreach (EventHandler<T> d in handler.GetInvocationList())
-                if (!(d.Target is UnityEngine.Object o) || o) d(sender, args);
-        }
     }
 }
 
@@ -74,7 +67,7 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdLoaded;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { this.adUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) { AdEvents.NextFrame(() => AdEvents.Raise(OnAdLoaded, this, EventArgs.Empty)); }
+        public void LoadAd(AdRequest request) { AdEvents.NextFrame(() => OnAdLoaded?.Invoke(this, EventArgs.Empty)); }
         public void Show() { Debug.Log("Ad: banner shown " + adUnitId); }
         public void Hide() { Debug.Log("Ad: banner hidden " + adUnitId); }
         public void Destroy() { Debug.Log("Ad: banner destroyed " + adUnitId); }
@@ -87,7 +80,7 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdLoaded;
 
         public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) { AdEvents.NextFrame(() => { loaded = true; AdEvents.Raise(OnAdLoaded, this, EventArgs.Empty); }); }
+        public void LoadAd(AdRequest request) { AdEvents.NextFrame(() => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }); }
         public bool IsLoaded() { return loaded; }
 
         /// <summary>An interstitial shows once; another needs a new load.</summary>
@@ -106,36 +99,25 @@ namespace GoogleMobileAds.Api
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdStarted;
-        public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
 
         RewardBasedVideoAd() { }
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
             this.adUnitId = adUnitId;
-            AdEvents.NextFrame(() => { loaded = true; AdEvents.Raise(OnAdLoaded, this, EventArgs.Empty); });
+            AdEvents.NextFrame(() => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); });
         }
 
         public bool IsLoaded() { return loaded; }
 
-        /// <summary>Plays the video through on the next frame: opening, started, rewarded, closed.</summary>
+        /// <summary>Plays the video through on the next frame and rewards every handler.</summary>
         public void Show()
         {
             if (!loaded) return;
             loaded = false;
             Debug.Log("Ad: rewarded video shown " + adUnitId);
-            AdEvents.NextFrame(() =>
-            {
-                AdEvents.Raise(OnAdOpening, this, EventArgs.Empty);
-                AdEvents.Raise(OnAdStarted, this, EventArgs.Empty);
-                AdEvents.Raise(OnAdRewarded, this, new Reward { Type = "Reward", Amount = 1 });
-                AdEvents.Raise(OnAdClosed, this, EventArgs.Empty);
-            });
+            AdEvents.NextFrame(() => OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 }));
         }
     }
 }

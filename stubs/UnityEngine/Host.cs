@@ -34,7 +34,7 @@ namespace UnityEngine
 
         internal static void LoadAtEndOfFrame(int index) { next = index; }
 
-        /// <summary>Destroys every object not kept and builds scene index; callbacks wait until the builder returns. An index with no builder loads nothing.</summary>
+        /// <summary>Destroys every object not kept (OnDisable, then OnDestroy where Awake ran) and builds scene index; callbacks wait until the builder returns. An index with no builder loads nothing.</summary>
         public static void Load(int index)
         {
             next = -1;
@@ -59,7 +59,15 @@ namespace UnityEngine
         {
             if (g.activeInHierarchy) Sleep(g);
             roots.Remove(g);
-            Mark(g, o => { o.destroyed = true; o.components.ForEach(c => c.destroyed = true); });
+            Mark(g, o =>
+            {
+                o.destroyed = true;
+                foreach (Component c in o.components.ToList())
+                {
+                    c.destroyed = true;
+                    if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy");
+                }
+            });
         }
 
         static void Mark(GameObject g, Action<GameObject> act)
