@@ -126,7 +126,7 @@ public static partial class Scenes
         spawn.maxItems = 5;
         spawn.engine = r.engine;
         spawn.gameOver = r.end;
-        foreach (string tag in new[] { "Apple", "Cherry", "Skull", "Mushroom", "Girya", "Clock" })
+        foreach (string tag in new[] { "Apple", "Girya", "Clock", "Skull", "Mushroom", "Cherry" })
         {
             GameObject item = Host.Prefab(Item(tag, tag, true));
             item.GetComponent<GameElement>().arcanoidSpeed = 4;
@@ -146,8 +146,8 @@ public static partial class Scenes
         platform.spawn = spawn;
         platform.freezeTimeItem = r.freeze;
         platform.gameOver = r.end.gameObject;
-        platform.leftStick = Arrow(r, "Left");
-        platform.rightStick = Arrow(r, "Right");
+        platform.leftStick = Arrow(r, "Left", "ArkanoidPlatform.ArcanoidLeftDown", "ArkanoidPlatform.ArcanoidLeftUp");
+        platform.rightStick = Arrow(r, "Right", "ArkanoidPlatform.ArcanoidRightDown", "ArkanoidPlatform.ArcanoidRightUp");
         Box("End", new Vector3(0, 0, -11), new Vector3(12, 1, 1)).AddComponent<ArcanoidEnd>().spawn = spawn;
 
         GameObject ball = Sphere("Ball", "Player", new Vector3(0, 0, 2), 0.4f);

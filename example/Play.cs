@@ -53,7 +53,7 @@ public static class Play
         }
     }
 
-    /// <summary>Calls the public method on the first active component of that type, unless its button is off or hidden.</summary>
+    /// <summary>Calls the public method on the first active component of that type, unless its buttons are off or hidden.</summary>
     static void Click(string target, string arg)
     {
         string[] parts = target.Split('.');
@@ -67,11 +67,11 @@ public static class Play
         catch (TargetInvocationException e) { Console.WriteLine("Exception: " + e.InnerException.Message); }
     }
 
-    /// <summary>A command whose button is off or hidden, or under a cover, takes no click.</summary>
+    /// <summary>A command whose buttons are all off or hidden, or under a cover, takes no click.</summary>
     static bool Refused(string command)
     {
-        if (Scenes.Wired.TryGetValue(command, out Button button) && button && (!button.interactable || !button.gameObject.activeInHierarchy))
-            Console.WriteLine("button off: " + button.name);
+        if (Scenes.Wired.TryGetValue(command, out List<Button> buttons) && !buttons.Any(b => b && b.interactable && b.gameObject.activeInHierarchy))
+            Console.WriteLine("button off: " + buttons[buttons.Count - 1].name);
         else if (Scenes.Covers.TryGetValue(command, out GameObject cover) && cover && cover.activeInHierarchy)
             Console.WriteLine("covered by " + cover.name);
         else return false;

@@ -35,12 +35,12 @@ public static partial class Scenes
         e.gameTimeUI = Label("Timer", r.gameUI);
         e.recordUI = Label("Record", r.gameUI).gameObject;
         for (int i = 1; i <= 4; i++) Set(e, "controller" + i, Go("Controls" + i, r.gameUI, false));
-        Btn("Start", r.gameUI, "Старт", "Start");
-        Btn("Pause", r.gameUI, "Пауза", "Pause");
+        Btn("Start", r.gameUI, "Старт", "Start", "GameEngine.StartLevel");
+        Btn("Pause", r.gameUI, "Пауза", "Pause", "GameEngine.Pause");
         e.menuUI = Go("PauseMenu", r.ui, false);
-        Btn("Continue", e.menuUI, "Продолжить", "Continue");
-        Btn("Restart", e.menuUI, "Заново", "Restart");
-        Btn("Menu", e.menuUI, "В меню", "Menu");
+        Btn("Continue", e.menuUI, "Продолжить", "Continue", "GameEngine.Continue");
+        Btn("Restart", e.menuUI, "Заново", "Restart", "GameEngine.Restart");
+        Btn("Menu", e.menuUI, "В меню", "Menu", "GameEngine.GoInMenu");
 
         r.freeze = Host.Prefab(Label("FreezeTime", null, "+3 секунды", "+3 seconds").gameObject);
         r.segment = Host.Prefab(Sphere("Segment", "SnakeSphere", Vector3.zero, 0.3f));
@@ -55,6 +55,7 @@ public static partial class Scenes
             {
                 GameObject brick = Host.Prefab(Box("Wall", Vector3.zero, new Vector3(1, 1, 1)));
                 brick.name = worlds[w] + "Brick" + b;
+                brick.AddComponent<GameElement>();
                 Set(e, fields[w] + "brick" + (b == 1 ? "" : b.ToString()), brick);
             }
         e.summerTex = new Texture { name = "summer floor" };
@@ -92,7 +93,7 @@ public static partial class Scenes
         return go;
     }
 
-    /// <summary>The end screen, off until the round ends: results, ten leaderboard rows, medals.</summary>
+    /// <summary>The end screen, off until the round ends: results, ten leaderboard rows, medals, restart and menu.</summary>
     static GameOver EndScreen(Round r)
     {
         GameObject screen = Go("gameOver", r.ui, false);
@@ -102,8 +103,8 @@ public static partial class Scenes
         end.gameTimeText = Label("Time", screen);
         end.recordCount = Go("RecordCount", screen, false);
         end.recordCount.AddComponent<Text>();
-        end.recordText = Label("RecordText", screen, "Новый рекорд!", "New record!").gameObject;
-        end.recordText.SetActive(false);
+        end.recordText = Label("RecordText", screen, r.engine.mainGame ? "Новый рекорд!" : null, "New record!").gameObject;
+        end.recordText.SetActive(!r.engine.mainGame);
         end.loading = Go("Loading", screen);
         end.statistic = Rows(screen);
         end.btnRefresh = Btn("Refresh", screen, "Обновить", "Refresh", "GameOver.Refresh");
@@ -112,6 +113,8 @@ public static partial class Scenes
         end.bronzeInEnd = Label("BronzeAt", screen);
         end.silverInEnd = Label("SilverAt", screen);
         end.goldInEnd = Label("GoldAt", screen);
+        Btn("Restart", screen, "Заново", "Restart", "GameEngine.Restart");
+        Btn("Menu", screen, "В меню", "Menu", "GameEngine.GoInMenu");
         return end;
     }
 
@@ -141,15 +144,17 @@ public static partial class Scenes
         r.engine.player = Head(r, new Vector3(0, 0, -8));
         Sphere("Clock", "Clock", new Vector3(0, 0.5f, -4), 0.5f);
         Sack(new Vector3(0, 0.5f, 0));
+        Sack(new Vector3(-6, 0.5f, 4), GameElement.sack_item.girya);
     }
 
     /// <summary>A sack lying on the field: its holder's GameElement says what it holds.</summary>
-    static void Sack(Vector3 position)
+    static void Sack(Vector3 position, GameElement.sack_item item = GameElement.sack_item.clock)
     {
         GameObject sack = Go("SackHolder");
         sack.transform.position = position;
         GameElement content = sack.AddComponent<GameElement>();
         content.sack = true;
+        content.item = item;
         content.dontRemove = true;
         Sphere("Sack", "Sack", position, 0.5f).transform.parent = sack.transform;
     }

@@ -8,8 +8,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>The buttons a typed click goes through, by command: an off or hidden button takes no click.</summary>
-    public static readonly Dictionary<string, Button> Wired = new Dictionary<string, Button>();
+    /// <summary>The buttons a typed click goes through, by command: it takes no click while they are all off or hidden.</summary>
+    public static readonly Dictionary<string, List<Button>> Wired = new Dictionary<string, List<Button>>();
     /// <summary>Commands whose button lies under a cover while the cover is shown.</summary>
     public static readonly Dictionary<string, GameObject> Covers = new Dictionary<string, GameObject>();
 
@@ -51,7 +51,12 @@ public static partial class Scenes
         go.AddComponent<Image>();
         Label("Text", go, russian, english);
         Button button = go.AddComponent<Button>();
-        foreach (string command in commands) Wired[command] = button;
+        foreach (string command in commands)
+        {
+            if (!Wired.TryGetValue(command, out List<Button> buttons)) Wired[command] = buttons = new List<Button>();
+            buttons.RemoveAll(b => !b);
+            buttons.Add(button);
+        }
         return button;
     }
 
@@ -84,18 +89,18 @@ public static partial class Scenes
         menu.recordText = Label("Record", ui);
         menu.challengeRecordText = Label("Stars", ui);
         menu.coinsText = Label("Coins", ui);
-        Btn("Play", ui, "Играть", "Play");
-        Btn("Challenges", ui, "Испытания", "Challenges");
-        Btn("Rating", ui, "Рейтинг", "Rating");
-        Btn("CreditsButton", ui, "Создатели", "Credits");
-        Btn("Exit", ui, "Выход", "Exit");
+        Btn("Play", ui, "Играть", "Play", "MainMenu.PlayGame");
+        Btn("Challenges", ui, "Испытания", "Challenges", "show ChallengePanel");
+        Btn("Rating", ui, "Рейтинг", "Rating", "MainMenu.showRating");
+        Btn("CreditsButton", ui, "Создатели", "Credits", "Creators.SceneCreators");
+        Btn("Exit", ui, "Выход", "Exit", "MainMenu.ExitGame");
 
         GameObject options = Go("Options", ui);
         for (int i = 1; i <= 4; i++) Set(menu, "controller" + i + "active", Go("Controller" + i + "Mark", options, false));
         for (int i = 1; i <= 7; i++) Set(menu, "color" + i + "active", Go("Color" + i + "Mark", options, false));
         menu.customColor = Go("CustomColor", options);
         menu.customColor.AddComponent<Image>();
-        Btn("Editor", options, "Редактор", "Editor");
+        Btn("Editor", options, "Редактор", "Editor", "show ColorEditor");
         Covers["show ColorEditor"] = menu.editorLocked = Go("EditorLocked", options);
         menu.russian = Go("RussianMark", options, false);
         menu.english = Go("EnglishMark", options, false);
@@ -109,7 +114,7 @@ public static partial class Scenes
 
         menu.updatePanel = Go("UpdatePanel", ui, false);
         Label("Text", menu.updatePanel, "Доступна новая версия", "A new version is available");
-        Btn("Update", menu.updatePanel, "Обновить", "Update");
+        Btn("Update", menu.updatePanel, "Обновить", "Update", "MainMenu.UpdateGame");
         menu.get15button = Btn("Get15", ui, "+15 монет", "+15 coins", "MainMenu.Get15Coins");
         menu.get15button.interactable = false;
         menu.get15window = Go("Get15Window", ui, false);
@@ -201,6 +206,6 @@ public static partial class Scenes
         GameObject ui = Go("UI");
         ui.AddComponent<Creators>();
         Label("Title", ui, "Создатели", "Credits");
-        Btn("Back", ui, "Назад", "Back");
+        Btn("Back", ui, "Назад", "Back", "Creators.GoToMenu");
     }
 }

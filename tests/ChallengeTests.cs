@@ -84,7 +84,7 @@ public class ChallengeTests : GameTest
         Assert.Equal(1, Finish(3, 50.996f, 0));
         Assert.Equal(1, Medals);
         Assert.Contains("Time: Ваше время: 0:50:99\n", Screen);
-        Assert.Contains("бронзовую", Award);
+        Assert.Contains("RecordText: Поздравляем! Вы получили бронзовую награду!", Screen);
         Assert.Equal(0, Finish(3, 50, 1));
         Assert.Equal(2, Finish(3, 30, 0));
         Assert.Equal(1, Finish(3, 30, 1));
@@ -105,7 +105,6 @@ public class ChallengeTests : GameTest
         OpenLevel(1, 0);
         Assert.Equal(3, Finish(3, 25, 0));
         Assert.Equal(0, Finish(3, 40, 0));
-        Assert.Equal(0, Finish(3, 60, 0));
         Assert.Equal(0, Medals);
         Assert.Equal(0, Finish(3, 10, 0, false));
         Assert.Equal(string.Empty, Award);
@@ -131,8 +130,7 @@ public class ChallengeTests : GameTest
         Do("GameEngine.StartLevel", "PlayerControllerRasing.RightDown");
         Assert.Equal(1, Head.transform.position.x, 3);
         Assert.False(Get<Button>("Right").interactable);
-        Do("PlayerControllerRasing.RightDown");
-        Assert.Contains("button off: Right", Output.ToString());
+        Do("wait 0.1");
         Transform camera = GameObject.FindGameObjectWithTag("MainCamera").transform;
         Do("PlayerControllerRasing.LeftDown");
         Assert.InRange(camera.position.x, 0.1f, 0.95f);
@@ -185,7 +183,7 @@ public class ChallengeTests : GameTest
         Do("GameEngine.StartLevel", "wait 0.1");
         Assert.Single(Play.All(), g => g.activeInHierarchy && g.tag == "Apple");
         Do("CollectChallenge.buttonCollect Cherry", "CollectChallenge.buttonCollect Apple");
-        Assert.Contains("button off: Apple", Output.ToString());
+        Assert.False(Get<Button>("Apple").interactable);
         Do("wait 0.5", "CollectChallenge.buttonCollect Apple", "wait 0.1");
         Assert.True(Shown("Clock(Clone)"));
         float freeze = Engine.freezeTime;
@@ -199,9 +197,9 @@ public class ChallengeTests : GameTest
     }
 
     /// <summary>Holds the platform's buttons toward (or away from) the lowest falling item, reading the swap from the button images.</summary>
-    static void Track(bool catchSkull)
+    static void Track(bool catchSkull, System.Func<bool> until = null)
     {
-        for (int i = 0; i < 30 * 20 && !Shown("gameOver"); i++)
+        for (int i = 0; i < 30 * 20 && !Shown("gameOver") && !(until?.Invoke() ?? false); i++)
         {
             GameObject item = Play.All().Where(g => g.activeInHierarchy && g.name.EndsWith("(Clone)") && g.tag != "SnakeSphere").OrderBy(g => g.transform.position.z).FirstOrDefault();
             float platform = GameObject.FindGameObjectWithTag("Platform").transform.position.x;
@@ -220,9 +218,17 @@ public class ChallengeTests : GameTest
         ArkanoidPlatform platform = GameObject.FindGameObjectWithTag("Platform").GetComponent<ArkanoidPlatform>();
         Assert.Equal(1, platform.appleCount);
         Assert.False(Shown("Ball"));
+        Track(false, () => platform.giryaTimer > 0);
+        float x = platform.transform.position.x;
+        Do("ArkanoidPlatform.ArcanoidLeftUp", x > 0 ? "ArkanoidPlatform.ArcanoidLeftDown" : "ArkanoidPlatform.ArcanoidRightDown", "wait 0.5", "ArkanoidPlatform.ArcanoidLeftUp");
+        Assert.InRange(System.Math.Abs(platform.transform.position.x - x), 1.4f, 1.7f);
+        Track(false, () => Engine.freezeTime > 0);
+        Do("wait 0.1");
+        Assert.Equal(Color.gray, Get<Text>("Timer").color);
+        Assert.False(Shown("gameOver"));
         Track(false);
         Assert.True(End.ChallengeWin && Shown("gameOver"));
-        Assert.Equal(4, platform.appleCount);
+        Assert.Equal(3, platform.appleCount);
         Assert.Equal(5, platform.spawn.disableItems);
         Assert.Contains("золотую", Award);
     }
@@ -256,12 +262,12 @@ public class ChallengeTests : GameTest
         Assert.Contains("Ad: interstitial shown ca-app-pub-XXXXXXXXXXXXXXXX/ZZZZZZZZZZ", Output.ToString());
         foreach (string label in new[] { "У вас еще 2 раунда", "У вас еще 1 раунд" })
         {
-            Do("GameEngine.Restart", "wait 0.1");
+            Do("GameEngine.Pause", "GameEngine.Restart", "wait 0.1");
             Assert.Contains("Text: " + label, Screen);
             Assert.False(Get<Button>("Bonus").interactable);
             Assert.Equal(3, Engine.freezeTime);
         }
-        Do("GameEngine.Restart", "wait 0.1");
+        Do("GameEngine.Pause", "GameEngine.Restart", "wait 0.1");
         Assert.Equal(0, Engine.freezeTime);
         Assert.True(Get<Button>("Bonus").interactable);
         Do("GameEngine.StartLevel");

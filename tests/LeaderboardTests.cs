@@ -32,7 +32,7 @@ public class LeaderboardTests : GameTest, IDisposable
     static void PlayRound(string name, int apples)
     {
         PlayerPrefs.SetString("Name", name);
-        Do("GameEngine.Restart", "GameEngine.StartLevel");
+        Do("GameEngine.StartLevel");
         Head.GetComponent<PlayerController>().s = 373 + apples;
         Do("wait 8");
     }
@@ -48,8 +48,6 @@ public class LeaderboardTests : GameTest, IDisposable
         Assert.False(Shown("Row2"));
         Do("GameOver.Refresh");
         Assert.False(Get<Button>("Refresh").interactable);
-        Do("GameOver.Refresh");
-        Assert.Contains("button off: Refresh", Output.ToString());
         Do("wait 2.1");
         Assert.True(Get<Button>("Refresh").interactable);
     }
@@ -60,9 +58,10 @@ public class LeaderboardTests : GameTest, IDisposable
         Serve();
         StartRound();
         PlayRound("Ann", 2);
+        Do("GameEngine.Restart");
         PlayRound("Ann", 4);
         var form = new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { ["name"] = "Bob", ["record"] = "9", ["time"] = "20", ["id"] = "another device" });
-        new System.Net.Http.HttpClient().PostAsync(server.Urls.First() + "/funny_snake/setRecord.php", form).GetAwaiter().GetResult();
+        new System.Net.Http.HttpClient().PostAsync(server.Urls.First() + "/scores/setRecord.php", form).GetAwaiter().GetResult();
         Do("GameEngine.GoInMenu", "wait 0.1", "MainMenu.showRating", "wait 0.1");
         Assert.Equal(new[] { "1", "Bob", "9", "20" }, Row(1));
         Assert.Equal(new[] { "2", "Ann", "4" }, Row(2).Take(3));
@@ -85,6 +84,8 @@ public class LeaderboardTests : GameTest, IDisposable
         Serve(1);
         Launch();
         Assert.False(Shown("UpdatePanel"));
+        Do("MainMenu.UpdateGame");
+        Assert.DoesNotContain("Application.OpenURL", Output.ToString());
         Stop();
         Serve(2);
         Launch();

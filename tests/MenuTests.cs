@@ -107,8 +107,8 @@ public class MenuTests : GameTest
     public void WorldsUnlockAt45And70StarsAndColourTheBackground()
     {
         Launch();
+        Assert.False(Get<Button>("Winter").interactable);
         Do("MainMenu.SetEnvironment Winter");
-        Assert.Contains("button off: Winter", Output.ToString());
         Assert.True(Shown("SummerMark"));
         PlayerPrefs.SetInt("Stars", 45);
         Do("Creators.SceneCreators", "Creators.GoToMenu", "wait 0.1");

@@ -25,10 +25,10 @@ public class RoundTests : GameTest
         Assert.False(Shown("PauseMenu"));
         Assert.NotEqual(paused, Get<Text>("Timer").text);
         GameEngine first = Engine;
-        Do("GameEngine.Restart");
+        Do("GameEngine.Pause", "GameEngine.Restart");
         Assert.False(first);
         Assert.Equal("0:00:00", Get<Text>("Timer").text);
-        Do("GameEngine.GoInMenu", "wait 0.1");
+        Do("GameEngine.Pause", "GameEngine.GoInMenu", "wait 0.1");
         Assert.Equal(1, Application.loadedLevel);
         Assert.DoesNotMatch("playing:.*msc_game", Screen);
         Assert.Matches("playing:.*msc_menu", Screen);
@@ -62,7 +62,7 @@ public class RoundTests : GameTest
         Assert.Equal(0.6f, Vector3.Distance(segments[3].transform.position, segments[2].transform.position), 2);
         Assert.All(segments, s => Assert.Equal(Color.blue, s.GetComponent<Renderer>().material.color));
 
-        Do("axis Horizontal 0", "MainMenu.playSnd1");
+        Do("axis Horizontal 0");
         PlayerPrefs.SetInt("Controller", 2);
         float heading = Head.transform.forward.x;
         Do("PlayerController.LeftDown", "wait 0.5", "PlayerController.LeftUp");
@@ -114,14 +114,16 @@ public class RoundTests : GameTest
     }
 
     [Fact]
-    public void TheChosenWorldSetsFloorAndBricks()
+    public void TheChosenWorldSetsFloorAndBricksClearOfTheHead()
     {
         PlayerPrefs.SetString("Environment", "Winter");
         StartRound();
         Assert.Contains("Floor Floor at 0.0 0.0 winter floor", Screen);
         Head.GetComponent<PlayerController>().apples = 3;
-        for (int i = 0; i < 6; i++) Engine.SpawnApple();
-        Assert.Equal(6, Play.All().Count(g => g.name.StartsWith("WinterBrick") && g.name.EndsWith("(Clone)")));
+        for (int i = 0; i < 12; i++) Engine.SpawnApple();
+        var bricks = Play.All().Where(g => g.name.StartsWith("WinterBrick") && g.name.EndsWith("(Clone)")).ToList();
+        Assert.Equal(12, bricks.Count);
+        Assert.All(bricks, b => Assert.True(Vector3.Distance(b.transform.position, Head.transform.position) >= 7));
         Assert.DoesNotContain(Play.All(), g => g.name.StartsWith("SummerBrick") && g.name.EndsWith("(Clone)"));
     }
 
@@ -135,13 +137,12 @@ public class RoundTests : GameTest
         Assert.Equal(Color.gray, Get<Text>("Timer").color);
         Assert.InRange(Engine.freezeTime, 3, 6);
 
-        StartRound();
-        Play.Named("SackHolder").GetComponent<GameElement>().item = GameElement.sack_item.girya;
-        Do("GameEngine.StartLevel", "wait 3");
-        Assert.False(Shown("Sack"));
-        float z = Head.transform.position.z;
+        GameObject weight = Play.All().Single(g => g.name == "SackHolder" && g.GetComponent<GameElement>().item == GameElement.sack_item.girya).transform.GetChild(0).gameObject;
+        SteerTo(() => weight.transform.position, () => !weight.activeSelf);
+        Assert.False(weight.activeSelf);
+        Vector3 at = Head.transform.position;
         Do("wait 1");
-        Assert.Equal(1.5f, Head.transform.position.z - z, 1);
+        Assert.Equal(1.5f, Vector3.Distance(Head.transform.position, at), 1);
     }
 
     [Fact]

@@ -79,7 +79,7 @@ public class ShopTests : GameTest
     {
         LaunchNamed();
         WatchVideos(7);
-        Do("show BuyEditorPanel", "BuyCustomColor.BuyEditor", "wait 0.1", "show ColorEditor", "type Hex orange", "ColorEDITOR.ApplyColor", "wait 0.1", "MainMenu.SetColor 6");
+        Do("show BuyEditorPanel", "BuyCustomColor.BuyEditor", "wait 0.1", "show ColorEditor", "type Hex #XYZXYZ", "ColorEDITOR.ApplyColor", "wait 0.1", "MainMenu.SetColor 6");
         Assert.Equal(new Color(0, 0, 0, 0), Get<Image>("CustomColor").color);
         Do("MainMenu.PlayGame", "wait 0.2");
         Assert.Equal(new Color(0, 0, 0, 0), Head.GetComponent<PlayerController>().additional[0].GetComponent<Renderer>().material.color);

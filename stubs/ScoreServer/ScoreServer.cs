@@ -1,6 +1,6 @@
 // A plain stand-in for the game's score server: keeps each device's best round and lists the ten
-// best; answers by path whatever host is asked, so a proxy setting can point the scripts' addresses
-// at it. Start: --urls http://127.0.0.1:PORT --version N
+// best; answers by path, under any folder, whatever host is asked, so a proxy setting can point
+// the scripts' addresses at it. Start: --urls http://127.0.0.1:PORT --version N
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -20,7 +20,7 @@ public static class ScoreServer
         var best = new Dictionary<string, Best>();
 
         // A higher record, or the same record in less time, replaces the device's best.
-        app.MapPost("/funny_snake/setRecord.php", async (HttpRequest request) =>
+        app.MapPost("/{folder}/setRecord.php", async (HttpRequest request) =>
         {
             IFormCollection form = await request.ReadFormAsync();
             int.TryParse(form["record"], out int record);
@@ -34,14 +34,14 @@ public static class ScoreServer
         });
 
         // |place|name|record|time|place|…: one leading bar, none trailing, best first.
-        app.MapGet("/funny_snake/read.php", () =>
+        app.MapGet("/{folder}/read.php", () =>
         {
             lock (best)
                 return string.Concat(best.Values.OrderByDescending(b => b.Record).ThenBy(b => b.Time).Take(10)
                     .Select((b, i) => "|" + (i + 1) + "|" + b.Name + "|" + b.Record + "|" + b.Time));
         });
 
-        app.MapGet("/funny_snake/version.txt", () => version);
+        app.MapGet("/{folder}/version.txt", () => version);
         return app;
     }
 }

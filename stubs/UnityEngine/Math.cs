@@ -96,7 +96,7 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>The upper bound is excluded.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        /// <summary>Both bounds are included.</summary>
+        /// <summary>From min up to, but not including, max.</summary>
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
     }
 
