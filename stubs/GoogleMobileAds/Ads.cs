@@ -32,7 +32,6 @@ namespace GoogleMobileAds.Common
             queue.RemoveAll(due.Contains);
             due.ForEach(q => q.action());
         }
-
     }
 }
 
