@@ -405,7 +405,7 @@ public class GameOver : MonoBehaviour
         // takes fields 4i+1 to 4i+4.
         string[] rows = textPlayer.Split('|');
 
-        int[] minLength = { 5, 8, 12, 16, 20, 24, 26, 30, 34, 38 };
+        int[] minLength = { 5, 9, 13, 17, 21, 25, 29, 33, 37, 41 };
 
         for (int i = 0; i < minLength.Length; i++)
         {

@@ -67,7 +67,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(0).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 8)
+    if (txt.Length >= 9)
     {
         statistic.transform.GetChild(1).transform.GetChild(4).GetComponent<Text>().text = txt[5];
         statistic.transform.GetChild(1).transform.GetChild(1).GetComponent<Text>().text = txt[6];
@@ -76,7 +76,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(1).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 12)
+    if (txt.Length >= 13)
     {
         statistic.transform.GetChild(2).transform.GetChild(4).GetComponent<Text>().text = txt[9];
         statistic.transform.GetChild(2).transform.GetChild(1).GetComponent<Text>().text = txt[10];
@@ -85,7 +85,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(2).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 16)
+    if (txt.Length >= 17)
     {
         statistic.transform.GetChild(3).transform.GetChild(4).GetComponent<Text>().text = txt[13];
         statistic.transform.GetChild(3).transform.GetChild(1).GetComponent<Text>().text = txt[14];
@@ -94,7 +94,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(3).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 20)
+    if (txt.Length >= 21)
     {
         statistic.transform.GetChild(4).transform.GetChild(4).GetComponent<Text>().text = txt[17];
         statistic.transform.GetChild(4).transform.GetChild(1).GetComponent<Text>().text = txt[18];
@@ -103,7 +103,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(4).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 24)
+    if (txt.Length >= 25)
     {
         statistic.transform.GetChild(5).transform.GetChild(4).GetComponent<Text>().text = txt[21];
         statistic.transform.GetChild(5).transform.GetChild(1).GetComponent<Text>().text = txt[22];
@@ -112,7 +112,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(5).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 26)
+    if (txt.Length >= 29)
     {
         statistic.transform.GetChild(6).transform.GetChild(4).GetComponent<Text>().text = txt[25];
         statistic.transform.GetChild(6).transform.GetChild(1).GetComponent<Text>().text = txt[26];
@@ -121,7 +121,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(6).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 30)
+    if (txt.Length >= 33)
     {
         statistic.transform.GetChild(7).transform.GetChild(4).GetComponent<Text>().text = txt[29];
         statistic.transform.GetChild(7).transform.GetChild(1).GetComponent<Text>().text = txt[30];
@@ -130,7 +130,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(7).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 34)
+    if (txt.Length >= 37)
     {
         statistic.transform.GetChild(8).transform.GetChild(4).GetComponent<Text>().text = txt[33];
         statistic.transform.GetChild(8).transform.GetChild(1).GetComponent<Text>().text = txt[34];
@@ -139,7 +139,7 @@ public class MainMenuRating : MonoBehaviour
         statistic.transform.GetChild(8).gameObject.SetActive(true);
     }
 
-    if (txt.Length >= 38)
+    if (txt.Length >= 41)
     {
         statistic.transform.GetChild(9).transform.GetChild(4).GetComponent<Text>().text = txt[37];
         statistic.transform.GetChild(9).transform.GetChild(1).GetComponent<Text>().text = txt[38];
