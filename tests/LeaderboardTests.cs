@@ -28,6 +28,13 @@ public class LeaderboardTests : GameTest, IDisposable
 
     static string[] Row(int i) { return new[] { 4, 1, 2, 3 }.Select(c => Play.Named("Row" + i).transform.GetChild(c).GetComponent<Text>().text).ToArray(); }
 
+    /// <summary>A round from another device, straight to the server.</summary>
+    void Post(string name, int record, string id)
+    {
+        var form = new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { ["name"] = name, ["record"] = record.ToString(), ["time"] = "20", ["id"] = id });
+        new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { UseProxy = false }).PostAsync(server.Urls.First() + "/scores/setRecord.php", form).GetAwaiter().GetResult();
+    }
+
     /// <summary>A round ended by the top wall, with that many apples to its name.</summary>
     static void PlayRound(string name, int apples)
     {
@@ -60,8 +67,7 @@ public class LeaderboardTests : GameTest, IDisposable
         PlayRound("Ann", 2);
         Do("GameEngine.Restart");
         PlayRound("Ann", 4);
-        var form = new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { ["name"] = "Bob", ["record"] = "9", ["time"] = "20", ["id"] = "another device" });
-        new System.Net.Http.HttpClient().PostAsync(server.Urls.First() + "/scores/setRecord.php", form).GetAwaiter().GetResult();
+        Post("Bob", 9, "another device");
         Do("GameEngine.GoInMenu", "wait 0.1", "MainMenu.showRating", "wait 0.1");
         Assert.Equal(new[] { "1", "Bob", "9", "20" }, Row(1));
         Assert.Equal(new[] { "2", "Ann", "4" }, Row(2).Take(3));
@@ -76,6 +82,20 @@ public class LeaderboardTests : GameTest, IDisposable
         Assert.True(Shown("Row2"));
         Do("MainMenuRating.closeRatin");
         Assert.False(Shown("RatingPanel"));
+    }
+
+    [Fact]
+    public void ABarInANameShiftsTheFieldsButBothBoardsStillLoad()
+    {
+        Serve();
+        for (int i = 1; i <= 6; i++) Post(i == 3 ? "Jo|Ann" : "P" + i, 10 + i, "device " + i);
+        StartRound();
+        PlayRound("Ann", 4);
+        Assert.False(Shown("Loading"));
+        Assert.True(Shown("Row7"));
+        Do("GameEngine.GoInMenu", "wait 0.1", "MainMenu.showRating", "wait 0.1");
+        Assert.False(Shown("Loading"));
+        Assert.True(Shown("Row7"));
     }
 
     [Fact]
