@@ -563,7 +563,7 @@ public class MainMenu : MonoBehaviour
 
 	public void UpdateGame()
 	{
-		Application.OpenURL("http://snake-downloads.example/FunnySnake.apk");
+		Application.OpenURL("https://snake-downloads.example/FunnySnake.apk");
 	}
 
 	public void ChangeNameField()

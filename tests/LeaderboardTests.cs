@@ -111,7 +111,7 @@ public class LeaderboardTests : GameTest, IDisposable
         Launch();
         Assert.True(Shown("UpdatePanel"));
         Do("MainMenu.UpdateGame");
-        Assert.Contains("Application.OpenURL http", Output.ToString());
+        Assert.Contains("Application.OpenURL https://", Output.ToString());
     }
 
     [Fact]
