@@ -100,16 +100,16 @@ public class GameEngine : MonoBehaviour {
     void Awake() {
         settings = GameObject.Find("Settings");     //получаем остальные составляющие 
 
-        btnSound = settings.transform.FindChild("snd_btn").GetComponent<AudioSource>();
-        btn2Sound = settings.transform.FindChild("snd_btn2").GetComponent<AudioSource>();
-        gameMusic = settings.transform.FindChild("msc_game").GetComponent<AudioSource>();
-
         if (!settings) {                            //работа настроек
             
             Debug.LogWarning("Settings object not found, find reserv object...");
             settings = transform.GetChild(0).gameObject;
 
         }
+
+        btnSound = settings.transform.FindChild("snd_btn").GetComponent<AudioSource>();
+        btn2Sound = settings.transform.FindChild("snd_btn2").GetComponent<AudioSource>();
+        gameMusic = settings.transform.FindChild("msc_game").GetComponent<AudioSource>();
 
         // Only the stored values 0..3 enable a control scheme, and a missing key reads as 0, which
         // selects the buttons. Any other value leaves all four schemes inactive.
