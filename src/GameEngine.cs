@@ -478,6 +478,15 @@ public class GameEngine : MonoBehaviour {
         
     }
 
+    void OnDestroy() {                          //interstitials of this load are released with the scene
+        if (ad != null) {
+            ad.Destroy();
+        }
+        if (bonusAd != null) {
+            bonusAd.Destroy();
+        }
+    }
+
     public void StartingBonus(string name) {                    //запуск бонуса
 
         if (settings.GetComponent<Settings>()._bonusAdLoaded) {

@@ -89,6 +89,9 @@ public class Settings : MonoBehaviour
     }
 
 	public void LoadBonusAd () {
+		if (bonusAd != null) {
+			bonusAd.Destroy ();
+		}
 		bonusAd = new InterstitialAd (bonusTimerADS);
 
 		// Запрос на соединение для получения данных для показа рекламы

@@ -81,6 +81,7 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
         public void LoadAd(AdRequest request) { AdEvents.NextFrame(() => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }); }
         public bool IsLoaded() { return loaded; }
+        public void Destroy() { Debug.Log("Ad: interstitial destroyed " + adUnitId); }
 
         /// <summary>An interstitial shows once; another needs a new load.</summary>
         public void Show()
