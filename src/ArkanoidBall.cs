@@ -25,7 +25,7 @@ public class ArkanoidBall : MonoBehaviour {
 
 			// Spawned off the field. Additional then pulls each one into place behind its leader.
 			Vector3 randomPos = new Vector3(-90, -90, -90);
-			GameObject mySpere = Instantiate(additionalPrefab, randomPos, Quaternion.identity) as GameObject;
+			GameObject mySpere = Instantiate(additionalPrefab, randomPos, Quaternion.identity);
 
 			if (additional.Count == 0)
 			{

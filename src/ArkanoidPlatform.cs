@@ -213,7 +213,7 @@ public class ArkanoidPlatform : MonoBehaviour {
 		if (go.CompareTag("Clock"))
 		{
 			go.gameObject.SetActive(false);
-			GameObject free = Instantiate(freezeTimeItem , new Vector3(0,0,0), Quaternion.identity) as GameObject;
+			GameObject free = Instantiate(freezeTimeItem , new Vector3(0,0,0), Quaternion.identity);
 			free.transform.parent = GameObject.Find("UI").transform;
 			spawn.disableItems ++;
 

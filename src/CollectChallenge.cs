@@ -48,7 +48,7 @@ public class CollectChallenge : MonoBehaviour {
 			// SPAWN
 			if (!engage && current < max + 1)
 			{
-				currentGO = Instantiate(ITEMS[current], position, Quaternion.identity) as GameObject;
+				currentGO = Instantiate(ITEMS[current], position, Quaternion.identity);
 				engage = true;
 			}
 
@@ -79,7 +79,7 @@ public class CollectChallenge : MonoBehaviour {
 		// A matched clock spawns the freeze effect and adds 1 to freeze time.
 		if (ITEMS[current].tag == "Clock" && tag == "Clock")
 		{
-			GameObject free = Instantiate(frezeTime1 , new Vector3(0,0,0), Quaternion.identity) as GameObject;
+			GameObject free = Instantiate(frezeTime1 , new Vector3(0,0,0), Quaternion.identity);
 			free.transform.parent = GameObject.Find("UI").transform;
 			engine.freezeTime ++;
 		}

@@ -204,7 +204,7 @@ public class GameEngine : MonoBehaviour {
             apples = new List<GameObject>();
             for (int i = 0; i < maxApple; i++) {
                 Vector3 pos = new Vector3(Random.Range(-14, 14), 0, Random.Range(-11, 11));
-                GameObject temp = (GameObject)Instantiate(apple, pos, Quaternion.identity);
+                GameObject temp = Instantiate(apple, pos, Quaternion.identity);
                 temp.SetActive(false);
                 apples.Add(temp);
             }

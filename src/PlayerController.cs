@@ -70,7 +70,7 @@ public class PlayerController : MonoBehaviour {
 		while (additional.Count < initSphere) {
 			Vector3 posInit = new Vector3 (-90f,-90f,-90f);
 
-			GameObject clone = (GameObject)Instantiate (additionalPrefab, posInit, Quaternion.identity);
+			GameObject clone = Instantiate (additionalPrefab, posInit, Quaternion.identity);
 			if (additional.Count == 0) {
 				clone.GetComponent<Additional> ().lastSphere = this.gameObject;
 			} else {
@@ -282,7 +282,7 @@ public class PlayerController : MonoBehaviour {
 			Vector3 pos = additional [additional.Count - 1].transform.position;
 			pos.z -= 0.8f;
 
-			additional.Add ((GameObject)Instantiate (additionalPrefab, pos, Quaternion.identity));
+			additional.Add (Instantiate (additionalPrefab, pos, Quaternion.identity));
 			engine.GetComponent<GameEngine>().SpawnApple();
 
 

@@ -84,7 +84,7 @@ public class PlayerControllerRasing : MonoBehaviour {
 		while (additional.Count < initSphere) {
 			Vector3 posInit = new Vector3 (-90f,-90f,-90f);
 
-			GameObject clone = (GameObject)Instantiate (additionalPrefab, posInit, Quaternion.identity);
+			GameObject clone = Instantiate (additionalPrefab, posInit, Quaternion.identity);
 			if (additional.Count == 0) {
 				clone.GetComponent<Additional> ().lastSphere = this.gameObject;
 			} else {
@@ -356,7 +356,7 @@ public class PlayerControllerRasing : MonoBehaviour {
 			// heading.
 			pos.z -= 0.8f;
 
-			additional.Add ((GameObject)Instantiate (additionalPrefab, pos, Quaternion.identity));
+			additional.Add (Instantiate (additionalPrefab, pos, Quaternion.identity));
 			additional [additional.Count - 1].GetComponent<Additional> ().lastSphere = additional [additional.Count - 2];
 			engine.GetComponent<GameEngine>().SpawnApple();
 
