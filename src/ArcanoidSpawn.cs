@@ -44,7 +44,7 @@ public class ArcanoidSpawn : MonoBehaviour {
 					{
 						// Only x is random. y and z come from this object's local position.
 						Vector3 pos = new Vector3(Random.Range(maxLeft, maxRight), transform.localPosition.y, transform.localPosition.z);
-						GameObject m = Instantiate(ITEMS[current], pos, Quaternion.identity);
+						Instantiate(ITEMS[current], pos, Quaternion.identity);
 						current++;
 						timer = delay;
 					}

@@ -17,7 +17,6 @@ public class ArkanoidBall : MonoBehaviour {
 
 	void Start () {
 		engine.GetComponent<GameEngine>()._pause = false;
-		int _add = 0;
 		// Builds initSphere followers. The first follows the ball, and each later one follows the
 		// one before it.
 		while (additional.Count < initSphere)
@@ -38,7 +37,6 @@ public class ArkanoidBall : MonoBehaviour {
 
 
 			additional.Add(mySpere);
-			_add++;
 		}
 
 	}

@@ -60,10 +60,6 @@ public class ArkanoidPlatform : MonoBehaviour {
 
 	void Update () {
 
-		CharacterController controller = GetComponent<CharacterController>();
-
-		Vector3 MoveDirection = transform.TransformDirection(Vector3.right);
-
 		// Reset every frame, so size alone sets the paddle width.
 		transform.localScale = new Vector3(size, 1, 0.2f);
 

@@ -24,8 +24,7 @@ public class ChangePage : MonoBehaviour {
 
 		pagination.transform.GetChild(page - 1).gameObject.GetComponent<Outline>().enabled = true;
 
-        int temp = page - 1;
-		PlayerPrefs.SetInt("Page", temp);
+		PlayerPrefs.SetInt("Page", page - 1);
 	}
 
 

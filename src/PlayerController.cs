@@ -63,7 +63,6 @@ public class PlayerController : MonoBehaviour {
 
 	void Start () {
 		engine.GetComponent<GameEngine>()._pause = false;
-		int i = 0;
 		// Builds initSphere segments off-screen, each following the one before it, with the first
 		// following the head. Segments already in the list count toward initSphere. At least two
 		// are needed, because the SnakeSphere check reads additional[0] and [1].
@@ -77,7 +76,6 @@ public class PlayerController : MonoBehaviour {
 				clone.GetComponent<Additional> ().lastSphere = additional [additional.Count - 1];
 			}
 			additional.Add (clone);
-			i++;
 		}
 	}
 

@@ -80,7 +80,6 @@ public class PlayerControllerRasing : MonoBehaviour {
 		// These sprites are cached before any mushroom swap so Update can restore them.
 		leftImage = leftStick.GetComponent<Image> ().sprite;
 		rightImage = rightStick.GetComponent<Image> ().sprite;
-		int i = 0;
 		while (additional.Count < initSphere) {
 			Vector3 posInit = new Vector3 (-90f,-90f,-90f);
 
@@ -91,7 +90,6 @@ public class PlayerControllerRasing : MonoBehaviour {
 				clone.GetComponent<Additional> ().lastSphere = additional [additional.Count - 1];
 			}
 			additional.Add (clone);
-			i++;
 		}
 	}
 
@@ -189,7 +187,6 @@ public class PlayerControllerRasing : MonoBehaviour {
 
 
 	void LateUpdate () {
-		Transform transf = this.transform;
 		// Closes 10% of the gap each frame, so one-unit lane jumps glide instead of snapping. The
 		// rate depends on frame rate.
 		mainCamera.transform.position = Vector3.Lerp(mainCamera.transform.position, new Vector3 (this.transform.position.x, 9f, this.transform.position.z), 0.1f);
